@@ -79,6 +79,7 @@ api.MapPost("/Clients/{clientId:int}/Files", async (int clientId, HttpRequest re
     {
         return Results.NotFound();
     }
+    Directory.CreateDirectory(folder);
     using (var target = File.Create(Path.Combine(folder, Path.GetFileName(file.FileName))))
     {
         await file.CopyToAsync(target);
