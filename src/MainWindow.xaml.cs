@@ -188,7 +188,7 @@ namespace IxdeRex
             Loading.ShowForm(this);
             RemoteDirContainer? rdirCont = await ApiClient.GetRemoteDirectoryAsync(clientId, "/", _credentials.AccessToken);
             Loading.CloseForm();
-            PopulateTreeView(FileTreeView, rdirCont.files);
+            PopulateTreeView(FileTreeView, rdirCont?.files ?? new List<RemoteDirItem>());
         }
 
         /// <summary>
@@ -298,7 +298,7 @@ namespace IxdeRex
                 RemoteDirContainer? rdirCont = await ApiClient.GetRemoteDirectoryAsync(_currentlySelectedClientId, dirPath, _credentials.AccessToken);
                 Loading.CloseForm();
                 var childrenItems = new List<FileItem>();
-                foreach (var rdirItem in rdirCont.files)
+                foreach (var rdirItem in rdirCont?.files ?? new List<RemoteDirItem>())
                 {
                     var fileItem = RemoteDirItemToFileItem(rdirItem, parentItem);
                     childrenItems.Add(fileItem);
@@ -569,6 +569,10 @@ namespace IxdeRex
         /// </summary>
         private async Task SetStateChoosingClient(string fileToUpload)
         {
+            // The client list is loaded again, so the client chosen for an earlier file is dropped.
+            _currentlySelectedClientId = -1;
+            DisableUploadButton();
+            DisableNewFolderButton();
             // If the file has the .tmp extension, it's from the printer
             // That means it's new, so we have to find a name for it
             // Otherwise, it's directly from explorer, so just set the file name
@@ -943,6 +947,10 @@ namespace IxdeRex
                 parentDirectoryFixed += "/";
             }
             var remoteContent = await ApiClient.GetRemoteDirectoryAsync(_currentlySelectedClientId, parentDirectoryFixed, _credentials.AccessToken);
+            if (remoteContent == null)
+            {
+                return false;
+            }
             if (isFolder)
             {
                 var folderName = GenericMethods.GetLastFolderName(suppliedPath);
