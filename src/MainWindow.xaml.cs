@@ -188,7 +188,8 @@ namespace IxdeRex
             Loading.ShowForm(this);
             RemoteDirContainer? rdirCont = await ApiClient.GetRemoteDirectoryAsync(clientId, "/", _credentials.AccessToken);
             Loading.CloseForm();
-            PopulateTreeView(FileTreeView, rdirCont?.files ?? new List<RemoteDirItem>());
+            rdirCont ??= new RemoteDirContainer();
+            PopulateTreeView(FileTreeView, rdirCont.files);
         }
 
         /// <summary>
@@ -297,8 +298,9 @@ namespace IxdeRex
                 Loading.ShowForm(this);
                 RemoteDirContainer? rdirCont = await ApiClient.GetRemoteDirectoryAsync(_currentlySelectedClientId, dirPath, _credentials.AccessToken);
                 Loading.CloseForm();
+                rdirCont ??= new RemoteDirContainer();
                 var childrenItems = new List<FileItem>();
-                foreach (var rdirItem in rdirCont?.files ?? new List<RemoteDirItem>())
+                foreach (var rdirItem in rdirCont.files)
                 {
                     var fileItem = RemoteDirItemToFileItem(rdirItem, parentItem);
                     childrenItems.Add(fileItem);
