@@ -876,10 +876,10 @@ namespace IxdeRex
                 }
             }
 
-            bool clearedFileFodlerPath = false;
-            string? fodlerPath = string.Empty;
+            bool newFolderPathCleared = false;
+            string? newFolderPath = string.Empty;
 
-            while (!clearedFileFodlerPath)
+            while (!newFolderPathCleared)
             {
                 var (result, output) = MessageBoxWindow.Show(this, "Please input the path and name of the new folder:", MessageBoxWindow.MessageType.Input,folderPath);
                 if (result == true && !string.IsNullOrEmpty(output))
@@ -893,8 +893,8 @@ namespace IxdeRex
                     }
                     else
                     {
-                        fodlerPath = output;
-                        clearedFileFodlerPath = true;
+                        newFolderPath = output;
+                        newFolderPathCleared = true;
                     }
                 }
                 else
@@ -905,11 +905,11 @@ namespace IxdeRex
                     return;
                 }
             }
-            if (!string.IsNullOrEmpty(fodlerPath))
+            if (!string.IsNullOrEmpty(newFolderPath))
             {
                 // The input is split into parent folder and new folder name; a bare name yields an
                 // empty parent, which is taken as "/".
-                var parentDirectory = Path.GetDirectoryName(fodlerPath);
+                var parentDirectory = Path.GetDirectoryName(newFolderPath);
                 if (string.IsNullOrEmpty(parentDirectory))
                 {
                     parentDirectory = "/";
@@ -919,7 +919,7 @@ namespace IxdeRex
                 {
                     parentDirectoryFixed += "/";
                 }
-                var createDirName = GenericMethods.GetLastFolderName(fodlerPath);
+                var createDirName = GenericMethods.GetLastFolderName(newFolderPath);
                 await ApiClient.CreateRemoteDirectoryAsync(_currentlySelectedClientId, parentDirectoryFixed, createDirName, _credentials.AccessToken);
                 Loading.CloseForm();
                 RefreshCurrentNode();
