@@ -484,14 +484,14 @@ namespace IxdeRex
             {
                 // Use the default
                 ProfilePicture.ImageSource = new System.Windows.Media.Imaging.BitmapImage(
-                        new Uri($"pack://application:,,,/Images/default-profile.png")
+                        new Uri("pack://application:,,,/Images/default-profile.png")
                     );
             }
             else
             {
                 // Use the given one
                 ProfilePicture.ImageSource = new System.Windows.Media.Imaging.BitmapImage(
-                        new Uri($"{userData.user.profilePictureUrl}")
+                        new Uri(userData.user.profilePictureUrl)
                     );
             }
 
@@ -610,7 +610,7 @@ namespace IxdeRex
             this.Height = 800;
         }
 
-        private async void SetStateDefault()
+        private void SetStateDefault()
         {
             _currentlySelectedClientId = -1;
             FileNameTextBox.Text = string.Empty;
@@ -793,12 +793,12 @@ namespace IxdeRex
             if (active)
             {
                 // active color
-                dragPanelBorder.Brush = new System.Windows.Media.SolidColorBrush((System.Windows.Media.Color)System.Windows.Media.ColorConverter.ConvertFromString("#4B2472"));
+                dragPanelBorder.Brush = new SolidColorBrush((Color)ColorConverter.ConvertFromString("#4B2472"));
             }
             else
             {
                 // inactive color
-                dragPanelBorder.Brush = new System.Windows.Media.SolidColorBrush((System.Windows.Media.Color)System.Windows.Media.ColorConverter.ConvertFromString("#D4D4D8"));
+                dragPanelBorder.Brush = new SolidColorBrush((Color)ColorConverter.ConvertFromString("#D4D4D8"));
             }
         }
 
