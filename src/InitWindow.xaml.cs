@@ -39,7 +39,7 @@ namespace IxdeRex
         (bool authSucceeded, CredentialsModel? credentials) AuthenticateWithNewCredentials()
         {
             var authWindow = new AuthenticationWindow();
-            authWindow.Owner = (this);
+            authWindow.Owner = this;
             authWindow.ShowDialog();
             if (!authWindow.AuthSucceeded)
             {
@@ -102,33 +102,31 @@ namespace IxdeRex
             if (LocalDataHandler.CredentialsAreSaved())
             {
                 var credResult = LocalDataHandler.TryLoadCredentials();
-                if (credResult.isFilled == true)
+                if (credResult.isFilled)
                 {
                     credentials = credResult.credentials;
-                    var token = string.Empty;
-
                     Loading.ShowForm(this);
 
-                    token = await AuthenticationHandler.Authenticate(credentials);
+                    var token = await AuthenticationHandler.Authenticate(credentials);
 
-                    GetCurrentLoginInformationsContainer? currentUserInfoClient = null;
+                    GetCurrentLoginInformationsContainer? currentUserInfo = null;
                     if (!string.IsNullOrEmpty(token))
                     {
-                        currentUserInfoClient = await ApiClient.GetCurrentLoginInformationsAsync(token);
+                        currentUserInfo = await ApiClient.GetCurrentLoginInformationsAsync(token);
                     }
 
                     // The loading form is closed before any later dialog can appear.
                     Loading.CloseForm();
 
                     // A missing token or missing user info sends the user to the sign-in dialog.
-                    if (String.IsNullOrEmpty(token) || currentUserInfoClient == null)
+                    if (String.IsNullOrEmpty(token) || currentUserInfo == null)
                     {
                         mustAuthenticateWithNewCredentials = true;
                     }
                     else
                     {
                         credentials.AccessToken = token;
-                        credentials.UserData = currentUserInfoClient.result;
+                        credentials.UserData = currentUserInfo.result;
                     }
                 }
                 else
@@ -150,10 +148,10 @@ namespace IxdeRex
 
             if (mustAuthenticateWithNewCredentials)
             {
-                var authWindow = AuthenticateWithNewCredentials();
-                if (authWindow.authSucceeded)
+                var authResult = AuthenticateWithNewCredentials();
+                if (authResult.authSucceeded)
                 {
-                    credentials = authWindow.credentials;
+                    credentials = authResult.credentials;
                 }
                 else
                 {
