@@ -12,7 +12,7 @@ namespace IxdeRex
     /// </summary>
     public static class EntryPoint
     {
-        private const string InstanceName = "Prirenia";
+        public const string InstanceName = "Prirenia";
 
         /// <summary>
         /// Owned by the running instance; log out releases it so the restarted process gets it.

@@ -524,7 +524,7 @@ namespace IxdeRex
         {
             while (true)
             {
-                using (var pipeServer = new NamedPipeServerStream("Prirenia", PipeDirection.In))
+                using (var pipeServer = new NamedPipeServerStream(EntryPoint.InstanceName, PipeDirection.In))
                 {
                     pipeServer.WaitForConnection();
                     Console.WriteLine("Client connected. Listening for messages...");
